@@ -271,7 +271,7 @@ using PelroLio.Data;
 
 		private bool CanCloseApp() {
 			bool CloseApp=true;
-			foreach (CnxPage cnxPage in TAB_CONNECTIONS.TabPages)
+			foreach (CnxPage cnxPage in new System.Collections.ArrayList(TAB_CONNECTIONS.TabPages))
 				if (cnxPage.CanCloseCnx())
 					Remove(cnxPage);
 				else{
@@ -283,6 +283,7 @@ using PelroLio.Data;
 
 		private void Remove(CnxPage cnxPage) {
 			TAB_CONNECTIONS.TabPages.Remove(cnxPage);
+			cnxPage.Dispose();
 		}
 
 		private void LoadConfigNode() {

@@ -411,7 +411,7 @@
 					else if(exectype==CmdExecScalar)
 					{
 						object result=myCommand.ExecuteScalar();
-						GRID_RESULT.DataSource= new object[] {result} ;
+						GRID_RESULT.DataSource= new[] {new {Scalar=result}} ;
 					}
 					else
 						myCommand.ExecuteNonQuery();
@@ -605,7 +605,7 @@
 				if(TEXTBOX_CMD.Modified)
 				{
 					DialogResult result=Utils.Confirm("Save changes to command file/text ?");
-					if(result==DialogResult.OK)
+					if(result==DialogResult.Yes)
 						status=SaveCmd();
 					else if(result==DialogResult.Cancel)
 						status=false;

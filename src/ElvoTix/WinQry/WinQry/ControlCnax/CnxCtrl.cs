@@ -438,7 +438,7 @@ namespace PelroLio.WinQry
 
 		private void BTN_CLOSE_ALLClick( object sender, System.EventArgs e )
 		{
-			foreach( CmdPage cmdCtrl in TAB_COMMANDS.TabPages )
+			foreach( CmdPage cmdCtrl in new System.Collections.ArrayList( TAB_COMMANDS.TabPages ) )
 				if( cmdCtrl.CanCloseCmd() )
 					Remove( cmdCtrl );
 				else
@@ -468,7 +468,7 @@ namespace PelroLio.WinQry
 		public bool CanCloseCnx()
 		{
 			bool canClose = true;
-			foreach( CmdPage cmdCtrl in TAB_COMMANDS.TabPages )
+			foreach( CmdPage cmdCtrl in new System.Collections.ArrayList( TAB_COMMANDS.TabPages ) )
 				if( cmdCtrl.CanCloseCmd() )
 					Remove( cmdCtrl );
 				else
