@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using PelroLio.Data;
 using PelroLio.WinQry;
@@ -79,6 +80,113 @@ namespace PelroLio.Tests
 			GDataSource other = Db.Open("MariaDB");
 			Assert.Equal("Xena,Bobby", Db.Scalar(other, "SELECT GROUP_CONCAT(name ORDER BY id) FROM t_btn"));
 			other.Close();
+		}
+
+		static string[] Titles(TabControl tabs)
+		{
+			return tabs.TabPages.Cast<TabPage>().Select(tab => tab.Text).ToArray();
+		}
+
+		/// <summary>Opens files into command tabs as BTN_OPEN does with the files chosen in its dialog.</summary>
+		static void Open(CnxPage page, params string[] files)
+		{
+			typeof(CnxCtrl).GetMethod("AddCmdPage", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(string[]) }, null)
+				.Invoke(page.CnxControl, new object[] { files });
+		}
+
+		static string File(string name, string text)
+		{
+			string path = Path.Combine(Path.GetTempPath(), name + ".sql");
+			System.IO.File.WriteAllText(path, text);
+			return path;
+		}
+
+		[Fact]
+		public void CommandTabs_NewOpenSaveSaveAllCloseAndCloseAll()
+		{
+			string a = File("pelrolio_a", "SELECT 1"), b = File("pelrolio_b", "SELECT 2");
+			using (AppForm app = new AppForm())
+			{
+				CnxPage page = Ui.Connect(app, "PostgreSQL");
+				Ui.Warn(app, false, false);
+				TabControl tabs = Ui.Commands(page);
+				Ui.Click(page, "BTN_NEW");
+				Open(page, a, b);
+				Assert.Equal(new[] { "Command# 1", "Command# 2", "pelrolio_a", "pelrolio_b" }, Titles(tabs));
+				Assert.Equal("SELECT 2", Ui.Find<RichTextBox>(tabs.SelectedTab, "TEXTBOX_CMD").Text);
+
+				Ui.Type(Ui.Command(page), "SELECT 22");
+				Ui.Click(page, "BTN_SAVE");
+				Assert.Equal("SELECT 22", System.IO.File.ReadAllText(b));
+				Ui.Type(Ui.Command(page), "SELECT 222");
+				tabs.SelectedIndex = 2;
+				Ui.Type(Ui.Command(page), "SELECT 11");
+				Ui.Click(page, "BTN_SAVE_ALL");
+				Assert.Equal("SELECT 11", System.IO.File.ReadAllText(a));
+				Assert.Equal("SELECT 222", System.IO.File.ReadAllText(b));
+
+				tabs.SelectedIndex = 1;
+				Ui.Click(page, "BTN_CLOSE");
+				Assert.Equal(new[] { "Command# 1", "pelrolio_a", "pelrolio_b" }, Titles(tabs));
+				Ui.Click(page, "BTN_CLOSE_ALL");
+				Assert.Empty(Titles(tabs));
+				Ui.Answer(app.Close);
+			}
+		}
+
+		[Theory]
+		[InlineData("PostgreSQL", "SELECT pg_backend_pid()", "SELECT COUNT(*) FROM pg_stat_activity WHERE pid = ")]
+		[InlineData("MariaDB", "SELECT CONNECTION_ID()", "SELECT COUNT(*) FROM information_schema.PROCESSLIST WHERE ID = ")]
+		public void DisConnect_ClosesTheTab_AndItsConnectionOnTheServer(string id, string session, string sessions)
+		{
+			GDataSource other = Db.Open(id);
+			using (AppForm app = new AppForm())
+			{
+				CnxPage page = Ui.Connect(app, id);
+				Ui.Warn(app, false, false);
+				object pid = Db.Scalar(page.DataSource, session);
+				Assert.Equal(1, Convert.ToInt32(Db.Scalar(other, sessions + pid)));
+				Ui.Click(app, "BTN_DISCONNECT");
+				Assert.Empty(Ui.Find<TabControl>(app, "TAB_CONNECTIONS").TabPages);
+				for (int wait = 0; wait < 50 && Convert.ToInt32(Db.Scalar(other, sessions + pid)) > 0; wait++)
+					System.Threading.Thread.Sleep(100);
+				Assert.Equal(0, Convert.ToInt32(Db.Scalar(other, sessions + pid)));
+			}
+			other.Close();
+		}
+
+		[Fact]
+		public void ClosingWarnings_AskWhileTicked_CancelKeepsItOpen_YesSaves()
+		{
+			string file = File("pelrolio_warn", "SELECT 1");
+			using (AppForm app = new AppForm())
+			{
+				CnxPage page = Ui.Connect(app, "PostgreSQL");
+				Db.People(page.DataSource, "t_warn");
+				TabControl tabs = Ui.Commands(page);
+				Open(page, file);
+				Ui.Type(Ui.Command(page), "SELECT 2");
+				Action<Form> cancel = form => form.DialogResult = DialogResult.Cancel;
+				const string saveText = "Please Confirm : Save changes to command file/text ?\n";
+				Assert.Equal(saveText, Ui.Click(page, "BTN_CLOSE", cancel));
+				Assert.Equal(saveText, Ui.Click(app, "BTN_DISCONNECT", cancel));
+				Assert.Equal(saveText, Ui.Answer(app.Close, cancel));
+				Assert.Equal(new[] { "pelrolio_warn" }, Titles(tabs));
+				Assert.Equal("SELECT 1", System.IO.File.ReadAllText(file));
+				Assert.Equal(saveText, Ui.Click(page, "BTN_CLOSE", form => form.DialogResult = DialogResult.Yes));
+				Assert.Empty(Titles(tabs));
+				Assert.Equal("SELECT 2", System.IO.File.ReadAllText(file));
+
+				Ui.Click(page, "BTN_NEW");
+				Ui.Execute(Ui.Command(page), "SELECT id, name FROM t_warn", 0, 0);
+				DataView view = (DataView)Ui.Find<DataGrid>(Ui.Command(page), "GRID_RESULT").DataSource;
+				view[0].Delete();
+				Assert.Equal("Please Confirm : Do you want to Reject the Data Changes ?\n", Ui.Answer(app.Close, cancel));
+				Assert.True(app.Visible);
+				Ui.Warn(app, false, false);
+				Assert.Equal("", Ui.Answer(app.Close));
+				Assert.False(app.Visible);
+			}
 		}
 	}
 }
