@@ -10,6 +10,17 @@ namespace PelroLio.Tests
 	/// </summary>
 	public class DataTests
 	{
+		/// <summary>Fills the DataSet from a query, with a GBuilder for its adapter, as CmdCtrl.ExecQuery does.</summary>
+		static GAdapter Query(GDataSource dataSource, string sql, DataSet dataSet, out GBuilder builder)
+		{
+			GCommand query = new GCommand(dataSource);
+			query.CommandText = sql;
+			GAdapter adapter = new GAdapter(query);
+			builder = new GBuilder(adapter);
+			adapter.Fill(dataSet, "MyTable");
+			return adapter;
+		}
+
 		[Theory, InlineData("PostgreSQL"), InlineData("MariaDB")]
 		public void DefConnStr_FilledByConnStrMaker_Connects_AndAWrongPasswordIsRefused(string id)
 		{
@@ -27,12 +38,9 @@ namespace PelroLio.Tests
 		{
 			GDataSource dataSource = Db.Open(id);
 			Db.People(dataSource, "t_update");
-			GCommand query = new GCommand(dataSource);
-			query.CommandText = "SELECT id, name FROM t_update ORDER BY id";
-			GAdapter adapter = new GAdapter(query);
-			GBuilder builder = new GBuilder(adapter);
 			DataSet dataSet = new DataSet();
-			adapter.Fill(dataSet, "MyTable");
+			GBuilder builder;
+			GAdapter adapter = Query(dataSource, "SELECT id, name FROM t_update ORDER BY id", dataSet, out builder);
 			DataTable table = dataSet.Tables["MyTable"];
 			Assert.Equal(2, table.Rows.Count);
 			Assert.StartsWith("INSERT", builder.GetInsertCommand().CommandText);
@@ -55,12 +63,9 @@ namespace PelroLio.Tests
 		{
 			GDataSource dataSource = Db.Open(id);
 			Db.People(dataSource, "t_tran");
-			GCommand query = new GCommand(dataSource);
-			query.CommandText = "SELECT id, name FROM t_tran ORDER BY id";
-			GAdapter adapter = new GAdapter(query);
-			new GBuilder(adapter);
 			DataSet dataSet = new DataSet();
-			adapter.Fill(dataSet, "MyTable");
+			GBuilder builder;
+			GAdapter adapter = Query(dataSource, "SELECT id, name FROM t_tran ORDER BY id", dataSet, out builder);
 
 			dataSource.BeginTransaction();
 			Db.Exec(dataSource, "UPDATE t_tran SET name = 'Xena' WHERE id = 1");
@@ -87,11 +92,8 @@ namespace PelroLio.Tests
 			Db.People(dataSource, "t_fail");
 			Assert.ThrowsAny<SystemException>(() => Db.Exec(dataSource, "UPDATE t_nosuch SET name = 'x'"));
 
-			GCommand query = new GCommand(dataSource);
-			query.CommandText = "SELECT COUNT(*) AS n FROM t_fail";
-			GAdapter adapter = new GAdapter(query);
-			GBuilder builder = new GBuilder(adapter);
-			adapter.Fill(new DataSet(), "MyTable");
+			GBuilder builder;
+			Query(dataSource, "SELECT COUNT(*) AS n FROM t_fail", new DataSet(), out builder);
 			Assert.ThrowsAny<Exception>(() => builder.GetUpdateCommand());
 			dataSource.Close();
 		}
