@@ -521,6 +521,7 @@
 				if(myDataSet==null)
 					return ;
 				myDataSet.RejectChanges();
+				GRID_RESULT.Refresh();
 			}
 
 			private void BTN_REJECTClick(object sender, System.EventArgs e)

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using PelroLio.WinQry;
@@ -84,6 +85,45 @@ namespace PelroLio.Tests
 				view[0].EndEdit();
 				Ui.Click(cmd, "BTN_REJECT");
 				Assert.Equal("Annie,Cid", Names(view));
+				Ui.Answer(app.Close);
+			}
+		}
+
+		/// <summary>What the screen shows of the grid.</summary>
+		static byte[] Shown(DataGrid grid)
+		{
+			Application.DoEvents();
+			Rectangle area = grid.RectangleToScreen(grid.ClientRectangle);
+			using (Bitmap shot = new Bitmap(area.Width, area.Height))
+			{
+				using (Graphics graphics = Graphics.FromImage(shot))
+					graphics.CopyFromScreen(area.Location, Point.Empty, area.Size);
+				return (byte[])new ImageConverter().ConvertTo(shot, typeof(byte[]));
+			}
+		}
+
+		/// <summary>Mono's DataGrid does not repaint on its own when the data set's changes are rejected while a cell is edited.</summary>
+		[Fact]
+		public void Reject_RedrawsTheGridWithTheRowsAsTheyWere()
+		{
+			using (AppForm app = new AppForm())
+			{
+				CnxPage page = Ui.Connect(app, "PostgreSQL");
+				Ui.Warn(app, false, false);
+				app.Height = 700;
+				Db.People(page.DataSource, "t_reject");
+				CmdCtrl cmd = Ui.Command(page);
+				Ui.Execute(cmd, "SELECT id, name FROM t_reject ORDER BY id", Text, Query);
+				DataGrid grid = Ui.Find<DataGrid>(cmd, "GRID_RESULT");
+				grid.Focus();
+				grid[0, 1] = "Zed";
+				grid.CurrentCell = new DataGridCell(1, 1);
+				byte[] edited = Shown(grid);
+				Ui.Click(cmd, "BTN_REJECT");
+				byte[] rejected = Shown(grid);
+				grid.Invalidate();
+				Assert.Equal(Shown(grid), rejected);
+				Assert.NotEqual(edited, rejected);
 				Ui.Answer(app.Close);
 			}
 		}
