@@ -15,9 +15,10 @@ using PelroLio.Data;
 			get {return myDataSource;}
 			set {myDataSource=value;}
 		}
-		public void Dispose() {
-			base.Dispose();
-			this.DataSource.Close();
+		protected override void Dispose(bool disposing) {
+			base.Dispose(disposing);
+			if (disposing)
+				this.DataSource.Close();
 		}
 		public CnxCtrl CnxControl {
 			get {return myCnxCtrl;}

@@ -137,21 +137,28 @@ namespace PelroLio.Tests
 		[Theory]
 		[InlineData("PostgreSQL", "SELECT pg_backend_pid()", "SELECT COUNT(*) FROM pg_stat_activity WHERE pid = ")]
 		[InlineData("MariaDB", "SELECT CONNECTION_ID()", "SELECT COUNT(*) FROM information_schema.PROCESSLIST WHERE ID = ")]
-		public void DisConnect_ClosesTheTab_AndItsConnectionOnTheServer(string id, string session, string sessions)
+		public void DisConnect_ClosesTheTab_AndItsConnectionOnTheServer_AsDoesDisposingTheForm(string id, string session, string sessions)
 		{
 			GDataSource other = Db.Open(id);
+			Func<object, int> count = pid => Convert.ToInt32(Db.Scalar(other, sessions + pid));
+			Action<object> gone = pid => {
+				for (int wait = 0; wait < 50 && count(pid) > 0; wait++)
+					System.Threading.Thread.Sleep(100);
+				Assert.Equal(0, count(pid));
+			};
+			object left;
 			using (AppForm app = new AppForm())
 			{
 				CnxPage page = Ui.Connect(app, id);
 				Ui.Warn(app, false, false);
 				object pid = Db.Scalar(page.DataSource, session);
-				Assert.Equal(1, Convert.ToInt32(Db.Scalar(other, sessions + pid)));
+				Assert.Equal(1, count(pid));
 				Ui.Click(app, "BTN_DISCONNECT");
 				Assert.Empty(Ui.Find<TabControl>(app, "TAB_CONNECTIONS").TabPages);
-				for (int wait = 0; wait < 50 && Convert.ToInt32(Db.Scalar(other, sessions + pid)) > 0; wait++)
-					System.Threading.Thread.Sleep(100);
-				Assert.Equal(0, Convert.ToInt32(Db.Scalar(other, sessions + pid)));
+				gone(pid);
+				left = Db.Scalar(Ui.Connect(app, id).DataSource, session);
 			}
+			gone(left);
 			other.Close();
 		}
 
