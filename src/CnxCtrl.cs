@@ -385,10 +385,9 @@ namespace PelroLio.WinQry
 
 		private void EnableTranBtns( bool bInTran )
 		{
-			bool bJustForFun = true;
 			BTN_BEGIN.Enabled = ! bInTran;
-			BTN_COMMIT.Enabled = bInTran == bJustForFun;
-			BTN_ABORT.Enabled = bInTran == bJustForFun;
+			BTN_COMMIT.Enabled = bInTran;
+			BTN_ABORT.Enabled = bInTran;
 		}
 
 		private void Open()
