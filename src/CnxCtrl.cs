@@ -308,11 +308,11 @@ namespace PelroLio.WinQry
 		private CmdPage AddCmdPage()
 		{
 			CmdCnt++;
-			CmdPage cmdCtrl = new CmdPage( myDataSource, CmdCnt );
-			TAB_COMMANDS.Controls.Add( cmdCtrl );
-			cmdCtrl.Text = "Command# " + CmdCnt;
+			CmdPage cmdPage = new CmdPage( myDataSource, CmdCnt );
+			TAB_COMMANDS.Controls.Add( cmdPage );
+			cmdPage.Text = "Command# " + CmdCnt;
 			TAB_COMMANDS.SelectedIndex = TAB_COMMANDS.Controls.Count - 1;
-			return cmdCtrl;
+			return cmdPage;
 		}
 
 		private void AddCmdPage( string[] files )
@@ -323,9 +323,9 @@ namespace PelroLio.WinQry
 
 		private CmdPage AddCmdPage( string file )
 		{
-			CmdPage cmdCtrl = AddCmdPage();
-			cmdCtrl.Open( file );
-			return cmdCtrl;
+			CmdPage cmdPage = AddCmdPage();
+			cmdPage.Open( file );
+			return cmdPage;
 		}
 
 		private void CnxCtrlLoad( object sender, System.EventArgs e )
@@ -401,15 +401,15 @@ namespace PelroLio.WinQry
 
 		private void SaveCurrCmd()
 		{
-			CmdPage cmdCtrl = ( CmdPage ) TAB_COMMANDS.SelectedTab;
-			if( cmdCtrl != null )
-				cmdCtrl.SaveCmd();
+			CmdPage cmdPage = ( CmdPage ) TAB_COMMANDS.SelectedTab;
+			if( cmdPage != null )
+				cmdPage.SaveCmd();
 		}
 
 		private void SaveAllCmd()
 		{
-			foreach( CmdPage cmdCtrl in TAB_COMMANDS.TabPages )
-				if( ! cmdCtrl.SaveCmd() )
+			foreach( CmdPage cmdPage in TAB_COMMANDS.TabPages )
+				if( ! cmdPage.SaveCmd() )
 					break;
 		}
 
@@ -430,16 +430,16 @@ namespace PelroLio.WinQry
 
 		private void BTN_CLOSEClick( object sender, System.EventArgs e )
 		{
-			CmdPage cmdCtrl = ( CmdPage ) TAB_COMMANDS.SelectedTab;
-			if( cmdCtrl != null && cmdCtrl.CanCloseCmd() )
-				Remove( cmdCtrl );
+			CmdPage cmdPage = ( CmdPage ) TAB_COMMANDS.SelectedTab;
+			if( cmdPage != null && cmdPage.CanCloseCmd() )
+				Remove( cmdPage );
 		}
 
 		private void BTN_CLOSE_ALLClick( object sender, System.EventArgs e )
 		{
-			foreach( CmdPage cmdCtrl in new System.Collections.ArrayList( TAB_COMMANDS.TabPages ) )
-				if( cmdCtrl.CanCloseCmd() )
-					Remove( cmdCtrl );
+			foreach( CmdPage cmdPage in new System.Collections.ArrayList( TAB_COMMANDS.TabPages ) )
+				if( cmdPage.CanCloseCmd() )
+					Remove( cmdPage );
 				else
 					break;
 		}
@@ -467,9 +467,9 @@ namespace PelroLio.WinQry
 		public bool CanCloseCnx()
 		{
 			bool canClose = true;
-			foreach( CmdPage cmdCtrl in new System.Collections.ArrayList( TAB_COMMANDS.TabPages ) )
-				if( cmdCtrl.CanCloseCmd() )
-					Remove( cmdCtrl );
+			foreach( CmdPage cmdPage in new System.Collections.ArrayList( TAB_COMMANDS.TabPages ) )
+				if( cmdPage.CanCloseCmd() )
+					Remove( cmdPage );
 				else
 				{
 					canClose = false;
@@ -478,9 +478,9 @@ namespace PelroLio.WinQry
 			return canClose;
 		}
 
-		private void Remove( CmdPage cmdCtrl )
+		private void Remove( CmdPage cmdPage )
 		{
-			TAB_COMMANDS.TabPages.Remove( cmdCtrl );
+			TAB_COMMANDS.TabPages.Remove( cmdPage );
 		}
 	}
 }
