@@ -181,7 +181,7 @@ using PelroLio.Data;
 		private string GetConnStr() {
 			string connStr="";
 			try {
-				XmlNode node=(XmlElement)myConfigNode.SelectSingleNode("PelroLio/DataSources/DataSource[@DataSourceId='"+this.COMBOBOX_DS.Text+"']");
+				XmlNode node=myConfigNode.SelectSingleNode("PelroLio/DataSources/DataSource[@DataSourceId='"+this.COMBOBOX_DS.Text+"']");
 				connStr=node.Attributes.GetNamedItem("DefConnStr").InnerText;
 			}
 			catch {
